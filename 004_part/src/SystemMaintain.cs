@@ -20,9 +20,9 @@ namespace Utilities
 		{
 			try
 			{
-				CopyFile(filePath + @"\infocenter.mdb", filePath + @"\Backup\infocenter.mdb");
-				CopyFile(filePath + @"\MainTree.xml", filePath + @"\Backup\MainTree.xml");
-				CopyFile(filePath + @"\PersonalInfo.cfg", filePath + @"\Backup\PersonalInfo.cfg");
+				CopyFile(Path.Combine(filePath, "InfoCenter.mdb"), Path.Combine(filePath, "Backup", "InfoCenter.mdb"));
+				CopyFile(Path.Combine(filePath, "MainTree.xml"), Path.Combine(filePath, "Backup", "MainTree.xml"));
+				CopyFile(Path.Combine(filePath, "PersonalInfo.cfg"), Path.Combine(filePath, "Backup", "PersonalInfo.cfg"));
 			}
 			catch(Exception ex)
 			{
@@ -37,8 +37,8 @@ namespace Utilities
 				if (File.Exists(destFileName))
 					File.Delete(destFileName);
 				else
-					if(!Directory.Exists(filePath + @"\Backup"))
-					Directory.CreateDirectory(filePath +@"\Backup");
+					if(!Directory.Exists(Path.Combine(filePath, "Backup")))
+					Directory.CreateDirectory(Path.Combine(filePath, "Backup"));
 
 				File.Copy(sourceFileName, destFileName);
 			}
@@ -55,9 +55,9 @@ namespace Utilities
 
 			try
 			{
-				CopyFile(appPath + @"\Backup\infocenter.mdb", appPath + @"\infocenter.mdb");
-				CopyFile(appPath + @"\Backup\MainTree.xml", appPath + @"\MainTree.xml");
-				CopyFile(appPath + @"\Backup\PersonalInfo.cfg", appPath + @"\PersonalInfo.cfg");
+				CopyFile(Path.Combine(appPath, "Backup", "InfoCenter.mdb"), Path.Combine(appPath, "InfoCenter.mdb"));
+				CopyFile(Path.Combine(appPath, "Backup", "MainTree.xml"), Path.Combine(appPath, "MainTree.xml"));
+				CopyFile(Path.Combine(appPath, "Backup", "PersonalInfo.cfg"), Path.Combine(appPath, "PersonalInfo.cfg"));
 			}
 			catch(Exception ex)
 			{
@@ -68,7 +68,7 @@ namespace Utilities
 		// 压缩和修复数据库
 		public static void CompactAndRepairDB(string connectionString, string DBFileName)
 		{
-			DBFileName = filePath + @"\" + DBFileName;
+			DBFileName = Path.Combine(filePath, DBFileName);
 			if(!File.Exists(DBFileName))
 				throw new ApplicationException("找不到文件：" + DBFileName);
 

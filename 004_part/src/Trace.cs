@@ -34,7 +34,7 @@ namespace Utilities
 				return;
 
 			string traceFullPath;
-			traceFullPath = Application.StartupPath + "\\" + TraceFileName;
+			traceFullPath = Path.Combine(Application.StartupPath, TraceFileName);
 			FileWriter = new StreamWriter(traceFullPath, true);
 
 			if (showTime)
@@ -54,7 +54,7 @@ namespace Utilities
 				return;
 
 			string traceFullPath;
-			traceFullPath = Application.StartupPath + "\\" + TraceFileName;
+			traceFullPath = Path.Combine(Application.StartupPath, TraceFileName);
 			FileWriter = new StreamWriter(traceFullPath, false);
 			FileWriter.Write("");
 			FileWriter.Close ();

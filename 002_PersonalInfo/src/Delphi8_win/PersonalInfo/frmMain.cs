@@ -155,6 +155,12 @@ namespace PersonalInfo
 		private bool IsInNodeMove=false;
 		private bool IsInNodeCut=false;
 
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new frmMain());
+		}
+
 		public frmMain()
 		{
 			//
@@ -928,7 +934,7 @@ namespace PersonalInfo
 		private void Init()
 		{
 			//读取系统配置文件
-			string fileName=Application.StartupPath+"\\"+ConfigFileName;
+			string fileName=Path.Combine(Application.StartupPath,ConfigFileName);
 			if(File.Exists(fileName))
 			{
 				sysArgu=DeepSerializer.BinaryDeserialize(fileName) as ConfigArgus;
@@ -939,7 +945,7 @@ namespace PersonalInfo
 			}
 
 			//读取主树信息
-			string treeFileName=Application.StartupPath+"\\"+MainTreeFile;
+			string treeFileName=Path.Combine(Application.StartupPath,MainTreeFile);
 			superTreeView1.LoadFromXMLFile(treeFileName,null);
 			//展开一级树
 			if(superTreeView1.GetNodeCount(false) > 0)
@@ -1034,7 +1040,7 @@ namespace PersonalInfo
 				{
 					sysArgu.LastVisitedNodePath="";
 				}
-				DeepSerializer.BinarySerialize(sysArgu,Application.StartupPath+"\\"+ConfigFileName);
+				DeepSerializer.BinarySerialize(sysArgu,Path.Combine(Application.StartupPath,ConfigFileName));
 
 				//自动备份
 				if(sysArgu.AutoBackUp)
@@ -1194,6 +1200,7 @@ namespace PersonalInfo
 				if(IsTextExistInBrotherNodes(e.Node as SuperTreeViewNode, e.Label))
 				{
 					MessageBox.Show("已存在同级的此名的节点，请重新换一个名字。","提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
+					e.CancelEdit=true;
 					tempNode.EndEdit(true);
 					tempNode.BeginEdit();
 					return;
@@ -1527,7 +1534,7 @@ namespace PersonalInfo
 		{
 			try
 			{
-				superTreeView1.SaveToXMLFile(Application.StartupPath+"\\"+MainTreeFile,null);
+				superTreeView1.SaveToXMLFile(Path.Combine(Application.StartupPath,MainTreeFile),null);
 			}
 			catch(Exception e)
 			{
@@ -1909,7 +1916,7 @@ namespace PersonalInfo
 				dbObj.CloseConnection();
 
 				//调用压缩数据库组件
-				SystemMaintain.CompactAndRepairDB(ConnectStr,"infocenter.mdb");
+				SystemMaintain.CompactAndRepairDB(ConnectStr,"InfoCenter.mdb");
 
 				//重新连接数据库
 				dbObj.ConnectDB();

@@ -9,7 +9,9 @@ namespace PublicUIComponent
 		NodeMoveUp = 0,
 		NodeMoveDown = 1,
 		NodeMoveLeft = 2,
-		NodeMoveRight = 3
+		NodeMoveRight = 3,
+		AsSelfSubNode = 4,
+		NoMove = 5
 	}
 	public class NodeMoveEventArgs: EventArgs
 	{

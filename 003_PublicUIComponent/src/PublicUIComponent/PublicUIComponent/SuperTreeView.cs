@@ -215,7 +215,7 @@ namespace PublicUIComponent
 			if (this.SelectedNode == null) return;
 			if (DeleteIndex) 
 				DeleteNodeIndexInfo((this.SelectedNode as SuperTreeViewNode).FullPath); //delete Node info in DataTable
-			this.Nodes.Remove(this.SelectedNode);
+			this.SelectedNode.Remove();
 			this.SelectedNode = null;
 		}
 		/// <summary>
@@ -350,7 +350,7 @@ namespace PublicUIComponent
 			NodeMoveEventArgs ev1 = new NodeMoveEventArgs();
 			ev1.MoveType = NodeMoveType.NodeMoveLeft;
 			ev1.node = sNode;
-			ev1.PrevPath = PrevFullPath + "\\";
+			ev1.PrevPath = PrevFullPath;
 			NodeMove(sNode, ev1);
 		}
 		/// <summary>
@@ -382,7 +382,7 @@ namespace PublicUIComponent
 			NodeMoveEventArgs ev1 = new NodeMoveEventArgs();
 			ev1.MoveType = NodeMoveType.NodeMoveRight;
 			ev1.node = sNode;
-			ev1.PrevPath = PrevFullPath + "\\";
+			ev1.PrevPath = PrevFullPath;
 			NodeMove(sNode, ev1);
 		}
 		/// <summary>
@@ -446,7 +446,7 @@ namespace PublicUIComponent
 			ev1.MoveType = NodeMoveType.NodeMoveRight;
             SuperTreeViewNode sNode = NodeToBeCut;
 			ev1.node = sNode;
-			ev1.PrevPath = NodeToBeCutPath + "\\";
+			ev1.PrevPath = NodeToBeCutPath;
 			NodeMove(sNode, ev1);
 			NodeToBeCut = null;
 			NodeToBeCutPath = "";

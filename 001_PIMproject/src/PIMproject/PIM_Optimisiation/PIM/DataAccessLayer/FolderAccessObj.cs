@@ -53,7 +53,7 @@ namespace DataAccessLayer
 				//处理AttachFiles的保存问题
 				if(obj.AttachFiles.Count>0)
 				{
-					strStoreProc = "AddFoderFileRecord";
+					strStoreProc = "AddFolderFileRecord";
 					//取得参数列表
 					//AttachFiles是指已经保存到数据库的文件记录
 					foreach(object f in obj.AttachFiles)

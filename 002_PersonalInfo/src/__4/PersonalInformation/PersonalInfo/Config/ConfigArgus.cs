@@ -6,6 +6,7 @@ namespace PersonalInfo
 	/// <summary>
 	/// ConfigArgus 的摘要说明。
 	/// </summary>
+	[System.Serializable]
 	public class ConfigArgus
 	{
 		/// <summary>
@@ -26,6 +27,10 @@ namespace PersonalInfo
 		/// 是否自动展开子树（在树列表：主视图中）。
 		/// </summary>
 		public bool AutoExpandSubTree	= false;
+		/// <summary>
+		/// 上一次访问的节点路径。
+		/// </summary>
+		public string LastVisitedNodePath	= "";
 
 		/// <summary>
 		/// 取系选项配置。

@@ -80,7 +80,6 @@ namespace DataAccessLayer
 		private void CreateObject()
 		{
 
-			_ConnectionStr = "";
 			_Connection = new OleDbConnection();
 			_Command = new OleDbCommand();
 			_Command.Connection = _Connection;

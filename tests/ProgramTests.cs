@@ -1,0 +1,342 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using DataAccessLayer;
+using PersonalInfo;
+using PublicUIComponent;
+using Xunit;
+
+//主程序 frmMain：启动、增删改移节点、剪切粘贴、后退前进、查找、各面板、备份恢复、选项与退出
+public class ProgramTests : IDisposable
+{
+	private frmMain form;
+	private SuperTreeView tree;
+	private SuperTreeViewNode root;
+
+	public ProgramTests()
+	{
+		TestSupport.NewProgramFiles();
+		Start();
+	}
+
+	public void Dispose()
+	{
+		TestSupport.Close(form);
+	}
+
+	private void Start()
+	{
+		form = TestSupport.StartMainForm();
+		tree = TestSupport.Get<SuperTreeView>(form, "superTreeView1");
+		root = (SuperTreeViewNode)tree.Nodes[0];
+	}
+
+	//像退出时那样保存，再重新启动
+	private void Restart()
+	{
+		TestSupport.Call(form, "SaveDataToDB");
+		TestSupport.Close(form);
+		Start();
+	}
+
+	private OLEDBAccessObj Db
+	{
+		get { return TestSupport.Get<OLEDBAccessObj>(form, "dbObj"); }
+	}
+
+	private int Rows(string table)
+	{
+		return Db.GetSQLDataTable("Select * From " + table, null).Rows.Count;
+	}
+
+	//添加节点，标签进入编辑状态，用户直接回车接受建议的名称
+	private SuperTreeViewNode Add(frmMain.AddNodeType how, string type, TreeNode at)
+	{
+		tree.SelectedNode = at;
+		TestSupport.Call(form, "OnAddNode", how, type, "新" + type);
+		SuperTreeViewNode node = (SuperTreeViewNode)tree.SelectedNode;
+		Assert.True(node.IsEditing);
+		node.EndEdit(false);
+		return node;
+	}
+
+	private void Rename(SuperTreeViewNode node, string label)
+	{
+		tree.SelectedNode = node;
+		TestSupport.Call(form, "OnRenameNode");
+		TestSupport.Get<TextBox>(tree, "edit_text_box").Text = label;
+		node.EndEdit(false);
+	}
+
+	private void Toolbar(string button)
+	{
+		TestSupport.Call(form, "toolBar1_ButtonClick", null, new ToolBarButtonClickEventArgs(TestSupport.Get<ToolBarButton>(form, button)));
+	}
+
+	private void SetText(SuperTreeViewNode node, string text)
+	{
+		DetailText record = (DetailText)node.Tag;
+		record.Text = text;
+		TestSupport.Get<DetailTextAccessObj>(form, "DetailReader").UpdateDBRow(record);
+	}
+
+	private string TextOf(string path)
+	{
+		return TestSupport.Get<DetailTextAccessObj>(form, "DetailReader").GetObjectByPathStr(path).Text;
+	}
+
+	[Fact]
+	public void StartLoadsTheTreeConnectsAndSelectsTheLastVisitedNode()
+	{
+		Assert.Equal("个人信息管理器", root.Text);
+		Assert.True(Db.IsConnected());
+		SuperTreeViewNode node = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		TestSupport.Call(form, "SaveAllTree");
+		ConfigArgus argu = new ConfigArgus();
+		argu.LastVisitedNodePath = node.FullPath;
+		DeepSerializer.BinarySerialize(argu, "PersonalInfo.cfg");
+		Restart();
+		Assert.Equal(node.FullPath, ((SuperTreeViewNode)tree.SelectedNode).FullPath);
+	}
+
+	[Fact]
+	public void AddingNodesOfEachTypeCreatesTheirRecordsAndOneRootOnly()
+	{
+		SuperTreeViewNode first = Add(frmMain.AddNodeType.AddChild, "OnlyText", root);
+		foreach (string type in new string[] { "DetailText", "OnlyFile", "Folder", "PicLib" })
+		{
+			SuperTreeViewNode node = Add(frmMain.AddNodeType.AddBrother, type, first);
+			Assert.Equal(type, node.NodeType);
+			Assert.Same(root, node.Parent);
+			Assert.Equal(1, Db.GetSQLDataTable("Select * From " + type + " where BelongTo = '" + node.FullPath + "'", null).Rows.Count);
+		}
+		tree.SelectedNode = first;
+		Toolbar("btnAddNode");
+		Assert.Equal("DetailText", ((SuperTreeViewNode)tree.SelectedNode).NodeType);
+		Assert.Same(first, tree.SelectedNode.Parent);
+
+		TestSupport.Answer();
+		TestSupport.Call(form, "OnAddNode", frmMain.AddNodeType.AddFirstLevel, "DetailText", "x");
+		tree.SelectedNode = root;
+		TestSupport.Call(form, "OnAddNode", frmMain.AddNodeType.AddBrother, "DetailText", "x");
+		Assert.Single(tree.Nodes);
+		Assert.Equal(new object[] { "只能有一个根节点。", "只能有一个根节点，不能给根节点添加兄弟。" }, TestSupport.Messages.ToArray());
+	}
+
+	[Fact]
+	public void RenamingMovesTheRecordsBelowAndRefusesBadNames()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SuperTreeViewNode b = Add(frmMain.AddNodeType.AddChild, "Folder", a);
+		SuperTreeViewNode c = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", a);
+		Rename(a, "甲");
+		Assert.Equal("甲", a.Text);
+		Assert.Same(b, tree.FindNode("个人信息管理器\\甲\\" + b.Text + "\\"));
+		Assert.NotNull(TestSupport.Get<FolderAccessObj>(form, "FolderReader").GetObjectByPathStr(b.FullPath));
+		Assert.NotNull(TestSupport.Get<DetailTextAccessObj>(form, "DetailReader").GetObjectByPathStr(a.FullPath));
+
+		TestSupport.Answer();
+		Rename(a, "it's");
+		Rename(a, "[乙]");
+		Rename(a, c.Text);
+		a.EndEdit(true);
+		Assert.Equal("甲", a.Text);
+		Assert.Equal(new object[] { "不能在树节点中使用半角的单引号。", "不能在树节点中使用中括号。", "已存在同级的此名的节点，请重新换一个名字。" }, TestSupport.Messages.ToArray());
+	}
+
+	[Fact]
+	public void DeletingANodeTakesItsSubtreeRecordsAndFilesAndTheRootClearsAll()
+	{
+		File.WriteAllText("attach.txt", "attached");
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "Folder", root);
+		TestSupport.Get<FolderAccessObj>(form, "FolderReader").AddFile((Folder)a.Tag, "attach.txt");
+		Add(frmMain.AddNodeType.AddChild, "DetailText", a);
+		SuperTreeViewNode keep = Add(frmMain.AddNodeType.AddBrother, "DetailText", a);
+		string path = a.FullPath;
+
+		TestSupport.Answer(DialogResult.No, DialogResult.Yes);
+		tree.SelectedNode = a;
+		TestSupport.Call(form, "OnDeleteNode");
+		Assert.Same(tree, a.TreeView);
+		tree.SelectedNode = a;
+		TestSupport.Call(form, "OnDeleteNode");
+		Assert.Null(a.TreeView);
+		Assert.Null(tree.FindNode(path));
+		Assert.Equal(0, Rows("Folder") + Rows("FolderFile") + Rows("Files"));
+		Assert.Equal(1, Rows("DetailText"));
+		Assert.DoesNotContain(a.Text, File.ReadAllText("MainTree.xml"));
+
+		TestSupport.Answer(DialogResult.Yes);
+		tree.SelectedNode = root;
+		TestSupport.Call(form, "OnDeleteNode");
+		Assert.Empty(tree.Nodes);
+		Assert.Equal(0, Rows("DetailText"));
+		Assert.Null(keep.TreeView);
+	}
+
+	[Fact]
+	public void MovingANodeKeepsTheRecordsOfItsChildren()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "OnlyText", root);
+		SuperTreeViewNode b = Add(frmMain.AddNodeType.AddBrother, "DetailText", a);
+		SuperTreeViewNode c = Add(frmMain.AddNodeType.AddChild, "DetailText", b);
+		SetText(c, "子节点的文字");
+
+		tree.SelectedNode = b;
+		Toolbar("btnMoveRight");
+		Assert.Same(a, b.Parent);
+		Assert.Equal("子节点的文字", TextOf(c.FullPath));
+		Toolbar("btnMoveLeft");
+		Assert.Same(root, b.Parent);
+		Assert.Equal("子节点的文字", TextOf(c.FullPath));
+		Toolbar("btnMoveUp");
+		Assert.Equal(0, b.Index);
+		Toolbar("btnMoveDown");
+		Assert.Equal(1, b.Index);
+		Restart();
+		Assert.Equal("子节点的文字", TextOf("个人信息管理器\\" + b.Text + "\\" + c.Text + "\\"));
+
+		TestSupport.Answer();
+		tree.SelectedNode = tree.Nodes[0].Nodes[0];
+		Toolbar("btnMoveLeft");
+		tree.SelectedNode = tree.Nodes[0];
+		Toolbar("btnMoveLeft");
+		Toolbar("btnMoveRight");
+		Assert.Equal(new object[] { "已有一个根节点，则不允许出现两个根节点。", "已是顶级节点，无法再升级。", "没有兄弟节点。" }, TestSupport.Messages.ToArray());
+	}
+
+	[Fact]
+	public void CutAndPasteCarriesTheRecordsAndExitWaitsForThePaste()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SuperTreeViewNode b = Add(frmMain.AddNodeType.AddChild, "DetailText", a);
+		SuperTreeViewNode target = Add(frmMain.AddNodeType.AddBrother, "OnlyText", a);
+		SetText(b, "被剪切的文字");
+
+		tree.SelectedNode = a;
+		TestSupport.Call(form, "OnCutNode");
+		Assert.Null(a.TreeView);
+		TestSupport.Answer();
+		TestSupport.Call(form, "OnExit");
+		Assert.Equal(new object[] { "有未粘贴的节点，不能退出！" }, TestSupport.Messages.ToArray());
+		tree.SelectedNode = target;
+		TestSupport.Call(form, "OnPasteNode");
+		Assert.Same(target, a.Parent);
+		Assert.Equal("被剪切的文字", TextOf(b.FullPath));
+
+		tree.SelectedNode = target;
+		TestSupport.Call(form, "CopyNodeText");
+		Assert.Equal(target.Text, Clipboard.GetText());
+		root.Collapse();
+		tree.SelectedNode = root;
+		TestSupport.Call(form, "ExpandAllSubTree");
+		Assert.True(a.IsExpanded);
+	}
+
+	[Fact]
+	public void BackAndForwardReturnToVisitedNodes()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SuperTreeViewNode b = Add(frmMain.AddNodeType.AddBrother, "OnlyText", a);
+		Toolbar("btnBack");
+		Assert.Same(a, tree.SelectedNode);
+		Toolbar("btnForward");
+		Assert.Same(b, tree.SelectedNode);
+	}
+
+	[Fact]
+	public void FindDataListsTheMatchingNodesAndSelectsTheChosenOne()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SuperTreeViewNode b = Add(frmMain.AddNodeType.AddBrother, "DetailText", a);
+		SuperTreeViewNode c = Add(frmMain.AddNodeType.AddBrother, "DetailText", a);
+		SetText(a, "一个苹果");
+		SetText(b, "苹果树");
+		SetText(c, "香蕉");
+
+		Toolbar("btnFindNode");
+		Form find = TestSupport.Get<Form>(form, "FindDataForm");
+		Assert.True(find.Visible);
+		TestSupport.Find(find, "txtFindText").Text = "苹果";
+		((Button)TestSupport.Find(find, "btnFind")).PerformClick();
+		ListBox result = (ListBox)TestSupport.Find(find, "lstResult");
+		Assert.Equal(new object[] { a.FullPath, b.FullPath }, new ArrayList(result.Items).ToArray());
+		result.SelectedIndex = 1;
+		Assert.Same(b, tree.SelectedNode);
+
+		TestSupport.Answer();
+		TestSupport.Find(find, "txtFindText").Text = "葡萄";
+		((Button)TestSupport.Find(find, "btnFind")).PerformClick();
+		TestSupport.Find(find, "txtFindText").Text = " ";
+		((Button)TestSupport.Find(find, "btnFind")).PerformClick();
+		Assert.Equal(new object[] { "没有找到包含“葡萄”的数据。", "请输入要查找的内容。" }, TestSupport.Messages.ToArray());
+		find.Close();
+		Assert.False(find.Visible);
+		Toolbar("btnFindNode");
+		Assert.True(find.Visible);
+	}
+
+	[Fact]
+	public void DetailTextIsSavedAndComesBackAfterReselectAndRestart()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		frmDetailText panel = TestSupport.Get<frmDetailText>(form, "DetailForm");
+		Assert.True(panel.pnlDetailText.Visible);
+		RichTextBox box = TestSupport.Get<RichTextBox>(panel, "txtDetailText");
+		box.Text = "第一行\n第二行";
+		TestSupport.Answer(DialogResult.OK);
+		TestSupport.Call(panel, "lnkSave_LinkClicked", null, null);
+		Assert.Equal(new object[] { "数据已经被保存！" }, TestSupport.Messages.ToArray());
+		tree.SelectedNode = root;
+		Assert.False(panel.pnlDetailText.Visible);
+		tree.SelectedNode = a;
+		Assert.Equal("第一行\n第二行", box.Text.TrimEnd('\n'));
+		Restart();
+		tree.SelectedNode = tree.FindNode(a.FullPath);
+		Assert.Equal("第一行\n第二行", TestSupport.Get<RichTextBox>(TestSupport.Get<frmDetailText>(form, "DetailForm"), "txtDetailText").Text.TrimEnd('\n'));
+	}
+
+	//文件的选择与导出经由文件对话框，这里直接给出所选的文件名
+	[Fact]
+	public void OnlyFileStoresAndDeletesItsFile()
+	{
+		File.WriteAllBytes("only.bin", new byte[] { 1, 2, 3, 0, 255 });
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "OnlyFile", root);
+		frmOnlyFile panel = TestSupport.Get<frmOnlyFile>(form, "OnlyFileForm");
+		TestSupport.Get<TextBox>(panel, "txtFile").Text = "only.bin";
+		TestSupport.Call(panel, "SaveFile");
+		OnlyFileAccessObj reader = TestSupport.Get<OnlyFileAccessObj>(form, "OnlyFileReader");
+		OnlyFile record = reader.GetObjectByPathStr(a.FullPath);
+		Assert.Equal(5, record.AttachFile.FileSize);
+		reader.SaveAttachFileToDB(record.AttachFile, "only.out");
+		Assert.Equal(File.ReadAllBytes("only.bin"), File.ReadAllBytes("only.out"));
+		TestSupport.Call(panel, "DeleteFile");
+		Assert.Equal(0, Rows("Files"));
+		Assert.Null(reader.GetObjectByPathStr(a.FullPath).AttachFile);
+	}
+
+	[Fact]
+	public void FolderListsItsFilesAndDeletesTheSelectedOne()
+	{
+		File.WriteAllText("one.txt", "one");
+		File.WriteAllText("two.txt", "two");
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "Folder", root);
+		FolderAccessObj reader = TestSupport.Get<FolderAccessObj>(form, "FolderReader");
+		reader.AddFile((Folder)a.Tag, "one.txt");
+		reader.AddFile((Folder)a.Tag, "two.txt");
+		frmFolder panel = TestSupport.Get<frmFolder>(form, "FolderForm");
+		panel.FolderObject = reader.GetObjectByPathStr(a.FullPath);
+		ListBox list = TestSupport.Get<ListBox>(panel, "lstFiles");
+		Assert.Equal("one.txt,two.txt", string.Join(",", new ArrayList(list.Items).ToArray()));
+
+		list.SelectedIndex = 0;
+		TestSupport.Call(panel, "DeleteFile");
+		Assert.Equal("two.txt", string.Join(",", new ArrayList(list.Items).ToArray()));
+		Assert.Equal(1, Rows("Files") + Rows("FolderFile") - 1);
+		list.SelectedIndex = 0;
+		reader.SaveAttachFileToDB(panel.FolderObject.AttachFiles[list.SelectedIndex] as Attachment, "two.out");
+		Assert.Equal("two", File.ReadAllText("two.out"));
+	}
+}
