@@ -339,4 +339,55 @@ public class ProgramTests : IDisposable
 		reader.SaveAttachFileToDB(panel.FolderObject.AttachFiles[list.SelectedIndex] as Attachment, "two.out");
 		Assert.Equal("two", File.ReadAllText("two.out"));
 	}
+
+	[Fact]
+	public void RestoreBringsBackTheTreeAndRecordsOfTheBackup()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SetText(a, "备份前");
+		string path = a.FullPath;
+		DeepSerializer.BinarySerialize(new ConfigArgus(), "PersonalInfo.cfg");
+		TestSupport.Answer(DialogResult.OK);
+		TestSupport.Call(form, "BackupSystem", false);
+		foreach (string file in new string[] { "InfoCenter.mdb", "MainTree.xml", "PersonalInfo.cfg" })
+		{
+			Assert.True(File.Exists(Path.Combine("Backup", file)));
+		}
+		SetText(a, "备份后");
+		Add(frmMain.AddNodeType.AddBrother, "OnlyText", a);
+		TestSupport.Call(form, "SaveAllTree");
+
+		TestSupport.Answer(DialogResult.OK);
+		TestSupport.Call(form, "RestoreSystem");
+		Assert.Equal(new object[] { "系级恢复完成！" }, TestSupport.Messages.ToArray());
+		Assert.Single(tree.Nodes[0].Nodes);
+		Assert.Equal("备份前", TextOf(path));
+	}
+
+	[Fact]
+	public void OptionsApplyAtOnceAndTheDebugOptionFillsTheTrace()
+	{
+		File.Delete("Trace.txt");
+		TestSupport.Answer(new Action<Form>(delegate(Form options)
+		{
+			((CheckBox)TestSupport.Find(options, "ckbDebug")).Checked = true;
+			((CheckBox)TestSupport.Find(options, "ckbAutoExpand")).Checked = true;
+			((Button)TestSupport.Find(options, "btnOK")).PerformClick();
+		}));
+		TestSupport.Call(form, "ShowOptionArguForm");
+		Assert.True(tree.AutoExpandSubTree);
+		Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		Assert.Contains("AddNode：DetailText", File.ReadAllText("Trace.txt"));
+	}
+
+	[Fact]
+	public void ExitSavesTheLastVisitedNodeAndBacksUp()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		File.Delete(Path.Combine("Backup", "MainTree.xml"));
+		TestSupport.Answer(DialogResult.Yes);
+		TestSupport.Call(form, "OnExit");
+		Assert.Equal(a.FullPath, ((ConfigArgus)DeepSerializer.BinaryDeserialize("PersonalInfo.cfg")).LastVisitedNodePath);
+		Assert.Contains(a.Text, File.ReadAllText(Path.Combine("Backup", "MainTree.xml")));
+	}
 }

@@ -207,6 +207,7 @@ namespace PersonalInfo
             this.pnlPicView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pnlPicView.Location = new System.Drawing.Point(0, 0);
             this.pnlPicView.Name = "pnlPicView";
+            this.pnlPicView.Resize += new System.EventHandler(this.pnlPicView_Resize);
             this.pnlPicView.Size = new System.Drawing.Size(630, 184);
             this.pnlPicView.TabIndex = 0;
             // 
