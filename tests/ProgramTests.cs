@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DataAccessLayer;
@@ -389,5 +390,55 @@ public class ProgramTests : IDisposable
 		TestSupport.Call(form, "OnExit");
 		Assert.Equal(a.FullPath, ((ConfigArgus)DeepSerializer.BinaryDeserialize("PersonalInfo.cfg")).LastVisitedNodePath);
 		Assert.Contains(a.Text, File.ReadAllText(Path.Combine("Backup", "MainTree.xml")));
+	}
+
+	[Fact]
+	public void CompactingShrinksTheDatabaseAndKeepsItsRecords()
+	{
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SetText(a, "压缩后仍在");
+		Db.DoWithBLOBField("Insert into Files(FileID,FileName,FileSize,FileNotes,FileContent) Values(1,'big',0,'',@FileContent)", "FileContent", new byte[1 << 20]);
+		Db.ClearTable("Files");
+		long before = new FileInfo("InfoCenter.mdb").Length;
+		TestSupport.Answer(DialogResult.OK);
+		TestSupport.Call(form, "CompressDB");
+		Assert.Equal(new object[] { "数据库压缩完成！" }, TestSupport.Messages.ToArray());
+		Assert.True(new FileInfo("InfoCenter.mdb").Length < before / 2);
+		Assert.Equal("压缩后仍在", TextOf(a.FullPath));
+	}
+
+	[Fact]
+	public void PicLibShowsPicturesKeepsNotesAndRefusesOtherFiles()
+	{
+		new Bitmap(8, 6).Save("pic.png", System.Drawing.Imaging.ImageFormat.Png);
+		File.WriteAllText("note.txt", "不是图片");
+		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "PicLib", root);
+		PicLibAccessObj reader = TestSupport.Get<PicLibAccessObj>(form, "PicLibReader");
+		reader.AddFile((PicLib)a.Tag, "pic.png");
+		reader.AddFile((PicLib)a.Tag, "note.txt");
+		reader.AddFile((PicLib)a.Tag, "pic.png");
+		frmPicLib panel = TestSupport.Get<frmPicLib>(form, "PicLibForm");
+		panel.PicLibObject = reader.GetObjectByPathStr(a.FullPath);
+		PictureBox picture = TestSupport.Get<PictureBox>(panel, "pictureBox1");
+		ListBox list = TestSupport.Get<ListBox>(panel, "lstFiles");
+		Assert.Equal(new Size(8, 6), picture.Image.Size);
+		TestSupport.Get<RichTextBox>(panel, "txtPicNotes").Text = "第一张";
+
+		TestSupport.Answer();
+		TestSupport.Call(panel, "OnNextPic");
+		Assert.Equal(1, list.SelectedIndex);
+		Assert.Null(picture.Image);
+		Assert.Single(TestSupport.Messages);
+		Assert.Equal("第一张", new AttachFileAccessObj(Db).LoadAttachmentObjFromID(1).FileNotes);
+		TestSupport.Call(panel, "OnNextPic");
+		TestSupport.Call(panel, "OnPrevPic");
+		TestSupport.Call(panel, "OnPrevPic");
+		Assert.Equal(0, list.SelectedIndex);
+		TestSupport.Call(panel, "OnStretchImage");
+		Assert.Equal(PictureBoxSizeMode.StretchImage, picture.SizeMode);
+
+		TestSupport.Call(panel, "DeletePicFile");
+		Assert.Equal(2, list.Items.Count);
+		Assert.Equal(2, Rows("PicLibFile"));
 	}
 }

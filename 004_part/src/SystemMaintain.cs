@@ -77,7 +77,7 @@ namespace Utilities
 			try
 			{
 				// 获得JRO类型
-				Type typeJRO = Type.GetTypeFromProgID("JRO.JetEngine");
+				Type typeJRO = Type.GetType("JRO.JetEngine, DataAccessLayer") ?? Type.GetTypeFromProgID("JRO.JetEngine");
 				// 创建一个JRO对象
 				object JROObj = Activator.CreateInstance(typeJRO);
 				// 压缩数据库至临时数据库
@@ -94,7 +94,7 @@ namespace Utilities
 				// 将临时数据库文件改名为原始数据库
 				File.Move(tempDataBaseName, DBFileName);
 
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(JROObj);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(JROObj)) System.Runtime.InteropServices.Marshal.ReleaseComObject(JROObj);
 
 				JROObj = null;
 			}
