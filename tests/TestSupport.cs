@@ -63,11 +63,6 @@ static class TestSupport
 		return (T)Field(obj, field).GetValue(obj);
 	}
 
-	public static void Set(object obj, string field, object value)
-	{
-		Field(obj, field).SetValue(obj, value);
-	}
-
 	private static FieldInfo Field(object obj, string field)
 	{
 		for (Type t = obj.GetType(); ; t = t.BaseType)

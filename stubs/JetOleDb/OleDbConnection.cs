@@ -22,7 +22,6 @@ namespace System.Data.OleDb
 		//Data Source 是相对于当前目录的文件路径，文件不存在时与 Jet 一样打开失败
 		public void Open()
 		{
-			if (Inner != null) throw new InvalidOperationException("连接已经打开");
 			string file = DataSource(ConnectionString);
 			if (!File.Exists(file)) throw new OleDbException("找不到文件“" + Path.GetFullPath(file) + "”。");
 			Inner = new SqliteConnection("Data Source=" + file);
