@@ -319,26 +319,36 @@ public class ProgramTests : IDisposable
 	}
 
 	[Fact]
-	public void FolderListsItsFilesAndDeletesTheSelectedOne()
+	public void FolderAddsListsDeletesAndExportsItsFiles()
 	{
-		File.WriteAllText("one.txt", "one");
-		File.WriteAllText("two.txt", "two");
+		string one = Path.GetFullPath(Path.Combine("files", "one.txt")), two = Path.GetFullPath(Path.Combine("files", "two.txt"));
+		string export = Path.GetFullPath(Path.Combine("files", "two.out"));
+		Directory.CreateDirectory("files");
+		File.WriteAllText(one, "one");
+		File.WriteAllText(two, "two");
+		File.Delete(export);
 		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "Folder", root);
-		FolderAccessObj reader = TestSupport.Get<FolderAccessObj>(form, "FolderReader");
-		reader.AddFile((Folder)a.Tag, "one.txt");
-		reader.AddFile((Folder)a.Tag, "two.txt");
 		frmFolder panel = TestSupport.Get<frmFolder>(form, "FolderForm");
-		panel.FolderObject = reader.GetObjectByPathStr(a.FullPath);
 		ListBox list = TestSupport.Get<ListBox>(panel, "lstFiles");
-		Assert.Equal("one.txt,two.txt", string.Join(",", new ArrayList(list.Items).ToArray()));
+		OpenFileDialog open = TestSupport.Get<OpenFileDialog>(panel, "openFileDialog1");
+		TestSupport.Answer(TestSupport.PickFile(open, one), TestSupport.PickFile(open, two));
+		TestSupport.Call(panel, "AddFile");
+		TestSupport.Call(panel, "AddFile");
+		Assert.Equal(one + "," + two, string.Join(",", new ArrayList(list.Items).ToArray()));
+		tree.SelectedNode = root;
+		tree.SelectedNode = a;
+		Assert.Equal(one + "," + two, string.Join(",", new ArrayList(list.Items).ToArray()));
 
 		list.SelectedIndex = 0;
 		TestSupport.Call(panel, "DeleteFile");
-		Assert.Equal("two.txt", string.Join(",", new ArrayList(list.Items).ToArray()));
-		Assert.Equal(1, Rows("Files") + Rows("FolderFile") - 1);
+		Assert.Equal(two, string.Join(",", new ArrayList(list.Items).ToArray()));
+		Assert.Equal(1, Rows("Files"));
+		Assert.Equal(1, Rows("FolderFile"));
 		list.SelectedIndex = 0;
-		reader.SaveAttachFileToDB(panel.FolderObject.AttachFiles[list.SelectedIndex] as Attachment, "two.out");
-		Assert.Equal("two", File.ReadAllText("two.out"));
+		TestSupport.Answer(TestSupport.PickFile(TestSupport.Get<SaveFileDialog>(panel, "saveFileDialog1"), export), DialogResult.OK);
+		TestSupport.Call(panel, "ExportFile");
+		Assert.Equal("two", File.ReadAllText(export));
+		Assert.Equal("文件已经成功导出到：" + export, TestSupport.Messages[1]);
 	}
 
 	[Fact]

@@ -96,6 +96,7 @@ static class TestSupport
 		{
 			if (!f.Modal || !f.Visible || handled.Contains(f)) continue;
 			handled.Add(f);
+			f.VisibleChanged += new EventHandler(OnHidden);
 			FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 			Messages.Add(text == null ? f.Text : text.GetValue(f));
 			object answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.Cancel;
@@ -103,6 +104,25 @@ static class TestSupport
 			else ((Action<Form>)answer)(f);
 			return;
 		}
+	}
+
+	//文件对话框的应答：在 Mono 对话框的文件名框中填入文件名，再按它的“打开”/“保存”按钮。
+	//对话框从文件所在的目录打开：该目录中若有图片，Mono 生成缩略图的线程与关闭对话框会互相等待
+	public static Action<Form> PickFile(FileDialog dialog, string file)
+	{
+		dialog.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(file));
+		return delegate(Form f)
+		{
+			Get<ComboBox>(dialog, "fileNameComboBox").Text = Path.GetFullPath(file);
+			typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+		};
+	}
+
+	//文件对话框每次弹出的是同一个窗体，关闭后即可再应答
+	private static void OnHidden(object sender, EventArgs e)
+	{
+		handled.Remove(sender);
+		((Form)sender).VisibleChanged -= new EventHandler(OnHidden);
 	}
 
 	//在窗体的控件树中按名称找控件
