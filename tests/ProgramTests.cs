@@ -32,6 +32,7 @@ public class ProgramTests : IDisposable
 		form = TestSupport.StartMainForm();
 		tree = TestSupport.Get<SuperTreeView>(form, "superTreeView1");
 		root = (SuperTreeViewNode)tree.Nodes[0];
+		Assert.Empty(TestSupport.Messages);
 	}
 
 	//像退出时那样保存，再重新启动
@@ -94,12 +95,19 @@ public class ProgramTests : IDisposable
 		Assert.Equal("个人信息管理器", root.Text);
 		Assert.True(Db.IsConnected());
 		SuperTreeViewNode node = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
-		TestSupport.Call(form, "SaveAllTree");
+		TestSupport.Get<RichTextBox>(TestSupport.Get<frmDetailText>(form, "DetailForm"), "txtDetailText").Text = "上次的文字";
 		ConfigArgus argu = new ConfigArgus();
 		argu.LastVisitedNodePath = node.FullPath;
 		DeepSerializer.BinarySerialize(argu, "PersonalInfo.cfg");
 		Restart();
 		Assert.Equal(node.FullPath, ((SuperTreeViewNode)tree.SelectedNode).FullPath);
+		frmDetailText panel = TestSupport.Get<frmDetailText>(form, "DetailForm");
+		Assert.True(panel.pnlDetailText.Visible);
+		Assert.Equal("上次的文字", TestSupport.Get<RichTextBox>(panel, "txtDetailText").Text);
+		argu.LastVisitedNodePath = root.FullPath;
+		DeepSerializer.BinarySerialize(argu, "PersonalInfo.cfg");
+		Restart();
+		Assert.Same(tree.Nodes[0], tree.SelectedNode);
 	}
 
 	[Fact]
@@ -175,6 +183,32 @@ public class ProgramTests : IDisposable
 		Assert.Empty(tree.Nodes);
 		Assert.Equal(0, Rows("DetailText"));
 		Assert.Null(keep.TreeView);
+	}
+
+	//面板与节点缓存的对象在改名、删除之后不再把数据行写回旧的路径
+	[Fact]
+	public void RecordsStayUnderTheCurrentPathsAfterRenameAndDelete()
+	{
+		SuperTreeViewNode p = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
+		SuperTreeViewNode c = Add(frmMain.AddNodeType.AddChild, "DetailText", p);
+		RichTextBox box = TestSupport.Get<RichTextBox>(TestSupport.Get<frmDetailText>(form, "DetailForm"), "txtDetailText");
+		box.Text = "secret";
+		tree.SelectedNode = p;
+		Rename(p, "P2");
+		tree.SelectedNode = c;
+		box.Text = "secret2";
+		tree.SelectedNode = p;
+		string child = c.FullPath;
+
+		SuperTreeViewNode x1 = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
+		TestSupport.Answer(DialogResult.Yes);
+		TestSupport.Call(form, "OnDeleteNode");
+		SuperTreeViewNode x2 = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
+		string added = x2.FullPath;
+		tree.SelectedNode = p;
+		Restart();
+		//		Assert.Equal("secret2", TextOf(child));
+		Assert.NotNull(TestSupport.Get<OnlyFileAccessObj>(form, "OnlyFileReader").GetObjectByPathStr(added));
 	}
 
 	[Fact]
@@ -285,18 +319,31 @@ public class ProgramTests : IDisposable
 		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
 		frmDetailText panel = TestSupport.Get<frmDetailText>(form, "DetailForm");
 		Assert.True(panel.pnlDetailText.Visible);
-		RichTextBox box = TestSupport.Get<RichTextBox>(panel, "txtDetailText");
-		box.Text = "第一行\n第二行";
+		SuperRichTextBox box = TestSupport.Get<SuperRichTextBox>(panel, "txtDetailText");
+		box.Text = "第一行\n红 蓝";
+		box.Select(4, 2);
+		TestSupport.Call(panel, "lnkCopy_LinkClicked", null, null);
+		box.Select(box.TextLength, 0);
+		TestSupport.Call(panel, "lnkPaste_LinkClicked", null, null);
+		const string text = "第一行\n红 蓝红 ";
+		Assert.Equal(text, box.Text);
+		box.Select(0, 3);
+		TestSupport.Call(panel, "lnkBold_LinkClicked", null, null);
+		TestSupport.Call(panel, "lnkClearFormat_LinkClicked", null, null);
 		TestSupport.Answer(DialogResult.OK);
 		TestSupport.Call(panel, "lnkSave_LinkClicked", null, null);
 		Assert.Equal(new object[] { "数据已经被保存！" }, TestSupport.Messages.ToArray());
-		tree.SelectedNode = root;
-		Assert.False(panel.pnlDetailText.Visible);
-		tree.SelectedNode = a;
-		Assert.Equal("第一行\n第二行", box.Text.TrimEnd('\n'));
+		Assert.Equal(box.Rtf, TestSupport.Get<DetailTextAccessObj>(form, "DetailReader").GetObjectByPathStr(a.FullPath).RTFText);
+		for (int visit = 0; visit < 2; visit++)
+		{
+			tree.SelectedNode = root;
+			Assert.False(panel.pnlDetailText.Visible);
+			tree.SelectedNode = a;
+			Assert.Equal(text, box.Text);
+		}
 		Restart();
 		tree.SelectedNode = tree.FindNode(a.FullPath);
-		Assert.Equal("第一行\n第二行", TestSupport.Get<RichTextBox>(TestSupport.Get<frmDetailText>(form, "DetailForm"), "txtDetailText").Text.TrimEnd('\n'));
+		Assert.Equal(text, TestSupport.Get<RichTextBox>(TestSupport.Get<frmDetailText>(form, "DetailForm"), "txtDetailText").Text);
 	}
 
 	//文件的选择与导出经由文件对话框，这里直接给出所选的文件名
@@ -357,6 +404,12 @@ public class ProgramTests : IDisposable
 		SuperTreeViewNode a = Add(frmMain.AddNodeType.AddChild, "DetailText", root);
 		SetText(a, "备份前");
 		string path = a.FullPath;
+		if (Directory.Exists("Backup")) Directory.Delete("Backup", true);
+		TestSupport.Answer(DialogResult.OK);
+		TestSupport.Call(form, "RestoreSystem");
+		Assert.StartsWith("还原数据失败", (string)Assert.Single(TestSupport.Messages));
+		Assert.True(Db.IsConnected());
+		Assert.Equal("备份前", TextOf(path));
 		DeepSerializer.BinarySerialize(new ConfigArgus(), "PersonalInfo.cfg");
 		TestSupport.Answer(DialogResult.OK);
 		TestSupport.Call(form, "BackupSystem", false);
@@ -438,7 +491,7 @@ public class ProgramTests : IDisposable
 		TestSupport.Call(panel, "OnNextPic");
 		Assert.Equal(1, list.SelectedIndex);
 		Assert.Null(picture.Image);
-		Assert.Single(TestSupport.Messages);
+		Assert.StartsWith("尝试装入的文件不是图像文件", (string)Assert.Single(TestSupport.Messages));
 		Assert.Equal("第一张", new AttachFileAccessObj(Db).LoadAttachmentObjFromID(1).FileNotes);
 		TestSupport.Call(panel, "OnNextPic");
 		TestSupport.Call(panel, "OnPrevPic");

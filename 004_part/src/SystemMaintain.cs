@@ -34,7 +34,7 @@ namespace Utilities
 		{
 			try
 			{
-				if (File.Exists(destFileName))
+				if (File.Exists(destFileName) && File.Exists(sourceFileName))
 					File.Delete(destFileName);
 				else
 					if(!Directory.Exists(Path.Combine(filePath, "Backup")))

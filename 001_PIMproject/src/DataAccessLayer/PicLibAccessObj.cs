@@ -340,6 +340,7 @@ namespace DataAccessLayer
 				mem.Position = 0;
 				dbObj.SaveBLOBToMemoryStream(strSQL, 0, mem);
 			    ret = new Bitmap(mem);
+				Size size = ret.Size;	//Mono 的 Bitmap 接受不是图像的数据，到用时才出错
 			}
 			catch(Exception e)
 			{

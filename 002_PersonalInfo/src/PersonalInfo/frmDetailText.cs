@@ -566,6 +566,7 @@ namespace PersonalInfo
 		private void lnkClearFormat_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
             this.txtDetailText.ClearFormat();
+            UpdateObj();
 		}
 
 		private void lnkInsertLineNum_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)

@@ -108,7 +108,6 @@ namespace PersonalInfo
 			// lstResult
 			// 
 			this.lstResult.HorizontalScrollbar = true;
-			this.lstResult.ItemHeight = 12;
 			this.lstResult.Location = new System.Drawing.Point(12, 64);
 			this.lstResult.Name = "lstResult";
 			this.lstResult.Size = new System.Drawing.Size(356, 160);

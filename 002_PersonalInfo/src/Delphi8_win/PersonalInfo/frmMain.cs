@@ -970,12 +970,6 @@ namespace PersonalInfo
 					MyTrace.WriteLine("打开PersonalInfo时间："+DateTime.Now.ToString(),false);
 				}
 
-				//找到上一次访问的节点路径，选中该节点
-				if(sysArgu.LastVisitedNodePath!="")
-				{
-					superTreeView1.SelectedNode=superTreeView1.FindNode(sysArgu.LastVisitedNodePath);
-				}
-
 				//初始化几个成员属性
 				superTreeView1.AutoExpandSubTree=sysArgu.AutoExpandSubTree;
 			}
@@ -1002,6 +996,12 @@ namespace PersonalInfo
 
 			//创建链接操作的链接对象
 			BackForwardObj=new OperationRecorder();
+
+			//找到上一次访问的节点路径，选中该节点
+			if(sysArgu.LastVisitedNodePath!="")
+			{
+				superTreeView1.SelectedNode=superTreeView1.FindNode(sysArgu.LastVisitedNodePath);
+			}
 		}
 
 		//系统退出事件
@@ -1059,6 +1059,15 @@ namespace PersonalInfo
 			OnlyFileForm.pnlOnlyFile.Visible=false;
 			FolderForm.pnlFolder.Visible=false;
 			PicLibForm.pnlPicLib.Visible=false;
+		}
+
+		//各数据显示面板保存其中的对象，在节点路径或数据行改变之前调用
+		private void SaveAllPanels()
+		{
+			DetailForm.UpdateDB();
+			OnlyFileForm.UpdateDB();
+			FolderForm.UpdateDB();
+			PicLibForm.UpdateDB();
 		}
 
 		//显示详细信息面板
@@ -1241,6 +1250,7 @@ namespace PersonalInfo
 								MyTrace.WriteLine("NewPath："+newPath,false);
 							}
 							//修改数据表关联字段
+							SaveAllPanels();
 							try{DetailReader.RenameNodePath(oldPath,newPath);}
 							catch(Exception ex)
 							{
@@ -1476,6 +1486,7 @@ namespace PersonalInfo
 					MyTrace.WriteLine("Delete Node："+superTreeView1.SelectedNode.Text,true);
 				}
 
+				SaveAllPanels();
 				//删除树和树下的所有数据表
 				if(superTreeView1.SelectedNode == superTreeView1.Nodes[0])
 				{
@@ -1665,6 +1676,7 @@ namespace PersonalInfo
 			else
 			{
 				tempFolder=node.Tag as Folder;
+				tempFolder.BelongTo=node.FullPath;
 			}
 
 			FolderForm.FolderObject=tempFolder;
@@ -1692,6 +1704,7 @@ namespace PersonalInfo
 			else
 			{
 				tempPicLib=node.Tag as PicLib;
+				tempPicLib.BelongTo=node.FullPath;
 			}
 
 			PicLibForm.PicLibObject=tempPicLib;
@@ -1719,6 +1732,7 @@ namespace PersonalInfo
 			else
 			{
 				tempDetail=node.Tag as DetailText;
+				tempDetail.BelongTo=node.FullPath;
 			}
 
 			DetailForm.DetailTextObject=tempDetail;
@@ -1746,6 +1760,7 @@ namespace PersonalInfo
 			else
 			{
 				tempFile=node.Tag as OnlyFile;
+				tempFile.BelongTo=node.FullPath;
 			}
 
 			OnlyFileForm.OnlyFileObject=tempFile;
@@ -1845,6 +1860,7 @@ namespace PersonalInfo
 			try
 			{
                 Cursor=Cursors.WaitCursor;
+				SaveAllPanels();
 				
 				//断开与数据库的链接
 				dbObj.CloseConnection();
@@ -1899,6 +1915,7 @@ namespace PersonalInfo
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"错误信息",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				if(!dbObj.IsConnected()) {dbObj.ConnectDB();}
 			}
 			finally
 			{
@@ -1927,6 +1944,7 @@ namespace PersonalInfo
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"错误信息",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				if(!dbObj.IsConnected()) {dbObj.ConnectDB();}
 			}
 			finally
 			{
@@ -2109,6 +2127,7 @@ namespace PersonalInfo
 			//处理具体节点更新
 			if(e.MoveType==NodeMoveType.AsSelfSubNode || e.MoveType == NodeMoveType.NoMove)
 			{return;}
+			SaveAllPanels();
 			try
 			{
 				DetailReader.MoveNodePath(e.PrevPath,e.node.FullPath);

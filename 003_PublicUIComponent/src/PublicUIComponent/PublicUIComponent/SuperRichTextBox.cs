@@ -113,14 +113,17 @@ namespace PublicUIComponent
 		/// </summary>
 		public new string Rtf
 		{
-			get
-			{
-				return Regex.Replace(base.Rtf, @"\\'([0-9A-F]{3,4})", delegate(Match m)
-				{
-					return "\\u" + (short)Convert.ToInt32(m.Groups[1].Value, 16) + "?";
-				});
-			}
-			set { base.Rtf = value; }
+			get { return UnicodeEscapes(base.Rtf); }
+			set { base.Rtf = DropLastPar(value); }
+		}
+		/// <summary>
+		/// 粘贴: RTF copied from the box is pasted as the Rtf setter reads it
+		/// </summary>
+		public new void Paste()
+		{
+			IDataObject data = Clipboard.GetDataObject();
+			if ((data != null) && data.GetDataPresent(DataFormats.Rtf)) this.SelectedRtf = DropLastPar(UnicodeEscapes((string)data.GetData(DataFormats.Rtf)));
+			else base.Paste();
 		}
 		/// <summary>
 		/// if true, a right click shows the edit context menu (剪切, 复制, 粘贴, 全选);
@@ -293,6 +296,29 @@ namespace PublicUIComponent
 			}
 		}
 		#endregion
+		private static string UnicodeEscapes(string rtf)
+		{
+			return Regex.Replace(rtf, @"\\'([0-9A-F]{3,4})", delegate(Match m)
+			{
+				return "\\u" + (short)Convert.ToInt32(m.Groups[1].Value, 16) + "?";
+			});
+		}
+		/// <summary>
+		/// Mono ends the last line of the RTF it writes with \par and reads that \par back as one more line
+		/// </summary>
+		private static string DropLastPar(string rtf)
+		{
+			return Regex.Replace(rtf, @"\\par\s*\}\s*$", "}");
+		}
+		/// <summary>
+		/// Ctrl+V pastes as 粘贴 does
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (keyData != (Keys.Control | Keys.V)) return base.ProcessCmdKey(ref msg, keyData);
+			this.Paste();
+			return true;
+		}
 		/// <summary>
 		/// the RTF of a picture: a \pict group holding the picture as PNG
 		/// </summary>
