@@ -108,6 +108,7 @@ namespace PersonalInfo
 			// lstResult
 			// 
 			this.lstResult.HorizontalScrollbar = true;
+			this.lstResult.ItemHeight = 16;
 			this.lstResult.Location = new System.Drawing.Point(12, 64);
 			this.lstResult.Name = "lstResult";
 			this.lstResult.Size = new System.Drawing.Size(356, 160);
