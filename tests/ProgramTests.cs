@@ -200,14 +200,14 @@ public class ProgramTests : IDisposable
 		tree.SelectedNode = p;
 		string child = c.FullPath;
 
-		SuperTreeViewNode x1 = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
+		Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
 		TestSupport.Answer(DialogResult.Yes);
 		TestSupport.Call(form, "OnDeleteNode");
 		SuperTreeViewNode x2 = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
 		string added = x2.FullPath;
 		tree.SelectedNode = p;
 		Restart();
-		//		Assert.Equal("secret2", TextOf(child));
+		Assert.Equal("secret2", TextOf(child));
 		Assert.NotNull(TestSupport.Get<OnlyFileAccessObj>(form, "OnlyFileReader").GetObjectByPathStr(added));
 	}
 

@@ -296,6 +296,9 @@ namespace PublicUIComponent
 			}
 		}
 		#endregion
+		/// <summary>
+		/// Mono's \'XXXX escapes given as \uN? (see Rtf)
+		/// </summary>
 		private static string UnicodeEscapes(string rtf)
 		{
 			return Regex.Replace(rtf, @"\\'([0-9A-F]{3,4})", delegate(Match m)
