@@ -203,8 +203,7 @@ public class ProgramTests : IDisposable
 		Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
 		TestSupport.Answer(DialogResult.Yes);
 		TestSupport.Call(form, "OnDeleteNode");
-		SuperTreeViewNode x2 = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p);
-		string added = x2.FullPath;
+		string added = Add(frmMain.AddNodeType.AddBrother, "OnlyFile", p).FullPath;
 		tree.SelectedNode = p;
 		Restart();
 		Assert.Equal("secret2", TextOf(child));
