@@ -391,7 +391,7 @@ namespace PersonalInfo
 			// 
 			this.lstFiles.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.lstFiles.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.lstFiles.ItemHeight = 12;
+			this.lstFiles.ItemHeight = 16;
 			this.lstFiles.Location = new System.Drawing.Point(24, 208);
 			this.lstFiles.Name = "lstFiles";
 			this.lstFiles.Size = new System.Drawing.Size(448, 110);

@@ -646,7 +646,7 @@ namespace PersonalInfo
             | System.Windows.Forms.AnchorStyles.Top)));
             this.lstFiles.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.lstFiles.HorizontalScrollbar = true;
-            this.lstFiles.ItemHeight = 12;
+            this.lstFiles.ItemHeight = 16;
             this.lstFiles.Location = new System.Drawing.Point(24, 64);
             this.lstFiles.Name = "lstFiles";
             this.lstFiles.Size = new System.Drawing.Size(224, 110);

@@ -920,6 +920,7 @@ namespace PersonalInfo
 			this.Text = "个人信息管理器";
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmMain_Closing);
+			this.Load += new System.EventHandler(this.frmMain_Load);
 			this.panel1.ResumeLayout(false);
 			this.panel3.ResumeLayout(false);
 			this.panel2.ResumeLayout(false);
@@ -996,12 +997,6 @@ namespace PersonalInfo
 
 			//创建链接操作的链接对象
 			BackForwardObj=new OperationRecorder();
-
-			//找到上一次访问的节点路径，选中该节点
-			if(sysArgu.LastVisitedNodePath!="")
-			{
-				superTreeView1.SelectedNode=superTreeView1.FindNode(sysArgu.LastVisitedNodePath);
-			}
 		}
 
 		//系统退出事件
@@ -2435,6 +2430,15 @@ namespace PersonalInfo
 		private void superTreeView1_AfterLabelEdit(object sender, System.Windows.Forms.NodeLabelEditEventArgs e)
 		{
 			OnEndEdit(e);
+		}
+
+		private void frmMain_Load(object sender, System.EventArgs e)
+		{
+			//找到上一次访问的节点路径，选中该节点
+			if(sysArgu.LastVisitedNodePath!="")
+			{
+				superTreeView1.SelectedNode=superTreeView1.FindNode(sysArgu.LastVisitedNodePath);
+			}
 		}
 
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -314,6 +314,15 @@ namespace PublicUIComponent
 			return Regex.Replace(rtf, @"\\par\s*\}\s*$", "}");
 		}
 		/// <summary>
+		/// Ctrl+V pastes as 粘贴 does
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (keyData != (Keys.Control | Keys.V)) return base.ProcessCmdKey(ref msg, keyData);
+			this.Paste();
+			return true;
+		}
+		/// <summary>
 		/// the RTF of a picture: a \pict group holding the picture as PNG
 		/// </summary>
 		private static string GetImageRtf(Image img)
