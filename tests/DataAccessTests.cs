@@ -93,6 +93,9 @@ public class DataAccessTests : IDisposable
 			db.SaveBLOBToMemoryStream("Select FileContent From Files where FileID=1", 0, mem);
 			Assert.Equal(content, mem.ToArray());
 		}
+		//读取失败时不再占用输出文件
+		Assert.Throws<Exception>(() => db.SaveBLOBToFile("Select FileContent From Files where FileID=2", 0, "blob.out"));
+		File.WriteAllText("blob.out", "");
 	}
 
 	[Fact]

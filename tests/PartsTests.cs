@@ -28,6 +28,13 @@ public class PartsTests
 		Assert.Equal(tree.SaveToXMLStr(null), copy.SaveToXMLStr(null));
 		Assert.Equal(4, copy.FindNode("根\\甲\\").ImageIndex);
 		Assert.Throws<Exception>(() => copy.LoadFromXMLStr("<不是XML", null));
+
+		//没有 NodeMove 的订阅者也能移动；元素中的文字成为节点
+		tree.SelectedNode = tree.FindNode("根\\甲\\");
+		tree.MoveDown();
+		Assert.Equal(1, tree.FindNode("根\\甲\\").Index);
+		copy.LoadFromXMLStr("<TreeNode Title=\"根\">说明<TreeNode Title=\"甲\" /></TreeNode>", null);
+		Assert.Equal(0, copy.FindNode("根\\说明\\").Index);
 	}
 
 	[Fact]
@@ -55,6 +62,11 @@ public class PartsTests
 		Assert.True(box.ZoomFactor > normal);
 		box.ZoomIn();
 		Assert.Equal(normal, box.ZoomFactor);
+
+		//\'B0 后紧跟 C 时仍是“°”与“C”
+		box.Text = "30°C 中";
+		box.Rtf = box.Rtf;
+		Assert.Equal("30°C 中", box.Text);
 
 		box.Text = "banana";
 		frmFindReplace find = new frmFindReplace(box);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using DataAccessLayer;
 using PersonalInfo;
@@ -119,6 +120,21 @@ public class ProgramTests : IDisposable
 		DeepSerializer.BinarySerialize(argu, "PersonalInfo.cfg");
 		Restart();
 		Assert.Same(tree.Nodes[0], tree.SelectedNode);
+
+		//在别的目录中启动，连不上数据库：提示错误，不显示主窗体
+		TestSupport.Close(form);
+		Directory.CreateDirectory("elsewhere");
+		Directory.SetCurrentDirectory("elsewhere");
+		try
+		{
+			TestSupport.Answer(DialogResult.OK);
+			typeof(frmMain).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory("..");
+		}
+		Assert.Contains("InfoCenter.mdb", (string)Assert.Single(TestSupport.Messages));
 	}
 
 	[Fact]
@@ -163,6 +179,7 @@ public class ProgramTests : IDisposable
 		Rename(a, c.Text);
 		a.EndEdit(true);
 		Assert.Equal("甲", a.Text);
+		Assert.Same(a, tree.FindNode(a.FullPath));
 		Assert.Equal(new object[] { "不能在树节点中使用半角的单引号。", "不能在树节点中使用中括号。", "已存在同级的此名的节点，请重新换一个名字。" }, TestSupport.Messages.ToArray());
 	}
 
@@ -373,6 +390,9 @@ public class ProgramTests : IDisposable
 		TestSupport.Call(panel, "DeleteFile");
 		Assert.Equal(0, Rows("Files"));
 		Assert.Null(reader.GetObjectByPathStr(a.FullPath).AttachFile);
+		TestSupport.Answer();
+		TestSupport.Call(panel, "OpenFileName");
+		Assert.True(TestSupport.Get<Button>(panel, "btnOpen").Enabled);
 	}
 
 	[Fact]
@@ -463,6 +483,15 @@ public class ProgramTests : IDisposable
 		TestSupport.Call(form, "OnExit");
 		Assert.Equal(a.FullPath, ((ConfigArgus)DeepSerializer.BinaryDeserialize("PersonalInfo.cfg")).LastVisitedNodePath);
 		Assert.Contains(a.Text, File.ReadAllText(Path.Combine("Backup", "MainTree.xml")));
+
+		//标题栏的关闭按钮与“退出”一样询问并保存
+		TestSupport.Close(form);
+		Start();
+		tree.SelectedNode = root;
+		TestSupport.Answer(DialogResult.Yes);
+		form.Close();
+		Assert.Equal(new object[] { "是否退出本系统？" }, TestSupport.Messages.ToArray());
+		Assert.Equal(root.FullPath, ((ConfigArgus)DeepSerializer.BinaryDeserialize("PersonalInfo.cfg")).LastVisitedNodePath);
 	}
 
 	[Fact]

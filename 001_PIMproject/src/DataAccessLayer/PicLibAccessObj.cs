@@ -304,7 +304,7 @@ namespace DataAccessLayer
 			}
 			catch(Exception f)
 			{
-				MessageBox.Show(f.Message, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				throw new Exception(f.Message);
 			}
 			return AttachFile;
 		}
@@ -337,7 +337,7 @@ namespace DataAccessLayer
 			string strSQL = "Select FileContent From Files where FileID=" + ImageFileObj.FileID;
 			try
 			{
-				mem.Position = 0;
+				mem = new System.IO.MemoryStream();	//Bitmap 一直用着装入它的流，每幅图各用一个
 				dbObj.SaveBLOBToMemoryStream(strSQL, 0, mem);
 			    ret = new Bitmap(mem);
 				Size size = ret.Size;	//Mono 的 Bitmap 接受不是图像的数据，到用时才出错

@@ -643,6 +643,7 @@ namespace PersonalInfo
         private void lnkBullet_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
             this.txtDetailText.SelectionBullet = !this.txtDetailText.SelectionBullet;
+            UpdateObj();
         }
 		#endregion
 

@@ -577,6 +577,8 @@ namespace PersonalInfo
 				fn = openFileDialog1.FileName;
 				txtFile.Text = fn;
 			}
+			else
+				return;
 			FileObj = null;
 			btnOpen.Enabled = false;
 			btnDeleteFile.Enabled = false;
@@ -617,6 +619,8 @@ namespace PersonalInfo
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"出错信息",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				_OnlyFile.AttachFile = null;
+				return;
 			}
 			finally
 			{
@@ -640,6 +644,7 @@ namespace PersonalInfo
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"出错信息",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				return;
 			}
 			_OnlyFile.AttachFile = null;
 			FileObj = null;

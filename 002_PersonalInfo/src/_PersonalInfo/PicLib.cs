@@ -904,6 +904,9 @@ namespace PersonalInfo
 
                 this.txtPicNotes.Text = a2.FileNotes;
 
+                Image shown = this.pictureBox1.Image;
+                this.pictureBox1.Image = null;
+                if(shown != null) shown.Dispose();
                 try
                 {
                     this.pictureBox1.Image = PicLibSaver.GetPicFromDB(a2);

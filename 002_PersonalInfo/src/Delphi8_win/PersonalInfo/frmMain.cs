@@ -154,11 +154,15 @@ namespace PersonalInfo
 		//记录树节点的移动是否是剪切粘贴
 		private bool IsInNodeMove=false;
 		private bool IsInNodeCut=false;
+		//记录退出是否已经确认并保存
+		private bool IsExiting=false;
 
 		[STAThread]
 		static void Main()
 		{
-			Application.Run(new frmMain());
+			frmMain form=new frmMain();
+			//初始化失败时 Init 已提示错误，不再显示主窗体
+			if(form.DetailForm != null) {Application.Run(form);}
 		}
 
 		public frmMain()
@@ -978,6 +982,7 @@ namespace PersonalInfo
 			{
 				MessageBox.Show(e.Message,"错误提示",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				Application.Exit();
+				return;
 			}
 
 			//创建数据显示表单
@@ -1043,6 +1048,7 @@ namespace PersonalInfo
 					BackupSystem(true);
 				}
 	
+				IsExiting=true;
 				Application.Exit();
 			}
 		}
@@ -1867,9 +1873,9 @@ namespace PersonalInfo
 				dbObj.ConnectDB();
 
 				//重新读取系统配置文件
-				if(File.Exists(ConfigFileName))
+				if(File.Exists(Path.Combine(Application.StartupPath,ConfigFileName)))
 				{
-					sysArgu=DeepSerializer.BinaryDeserialize(ConfigFileName) as ConfigArgus;
+					sysArgu=DeepSerializer.BinaryDeserialize(Path.Combine(Application.StartupPath,ConfigFileName)) as ConfigArgus;
 				}
 				else
 				{
@@ -1877,7 +1883,7 @@ namespace PersonalInfo
 				}
 
 				//重新读取树结构
-				superTreeView1.LoadFromXMLFile(MainTreeFile,null);
+				superTreeView1.LoadFromXMLFile(Path.Combine(Application.StartupPath,MainTreeFile),null);
 
 				//重新初始化后退、前进功能中要用到的东东
 				BackForwardObj.Init();
@@ -1954,6 +1960,7 @@ namespace PersonalInfo
 			OptionArguForm.ArguObject=sysArgu;
 
 			OptionArguForm.ShowDialog();
+			OptionArguForm.Dispose();
 
 			OptionArguForm=null;
 
@@ -2443,6 +2450,7 @@ namespace PersonalInfo
 
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if(IsExiting) {return;}
 			if(superTreeView1.SelectedNode != null && superTreeView1.SelectedNode.IsEditing)
 			{
 				e.Cancel=true; //这里做退出程序的特殊处理，不能在编辑节点时退出程序
@@ -2452,7 +2460,11 @@ namespace PersonalInfo
 			{
 				MessageBox.Show("有未粘贴的节点，不能退出！","提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				e.Cancel=true;
+				return;
 			}
+			//由标题栏关闭窗口时，与“退出”一样询问并保存
+			e.Cancel=true;
+			OnExit();
 		}
 
 		private void superTreeView1_Click(object sender, System.EventArgs e)

@@ -113,7 +113,7 @@ namespace PublicUIComponent
 		/// </summary>
 		public new string Rtf
 		{
-			get { return UnicodeEscapes(base.Rtf); }
+			get { return UnicodeEscapes(base.Rtf, this.Text); }
 			set { base.Rtf = DropLastPar(value); }
 		}
 		/// <summary>
@@ -122,7 +122,7 @@ namespace PublicUIComponent
 		public new void Paste()
 		{
 			IDataObject data = Clipboard.GetDataObject();
-			if ((data != null) && data.GetDataPresent(DataFormats.Rtf)) this.SelectedRtf = DropLastPar(UnicodeEscapes((string)data.GetData(DataFormats.Rtf)));
+			if ((data != null) && data.GetDataPresent(DataFormats.Rtf)) this.SelectedRtf = DropLastPar(UnicodeEscapes((string)data.GetData(DataFormats.Rtf), data.GetData(DataFormats.UnicodeText) as string));
 			else base.Paste();
 		}
 		/// <summary>
@@ -297,13 +297,17 @@ namespace PublicUIComponent
 		}
 		#endregion
 		/// <summary>
-		/// Mono's \'XXXX escapes given as \uN? (see Rtf)
+		/// Mono's \'XXXX escapes given as \uN? (see Rtf); a two-digit \'XX followed by digits or A-F
+		/// looks the same, so where the text is known a code is taken only if the text holds its character
 		/// </summary>
-		private static string UnicodeEscapes(string rtf)
+		private static string UnicodeEscapes(string rtf, string text)
 		{
 			return Regex.Replace(rtf, @"\\'([0-9A-F]{3,4})", delegate(Match m)
 			{
-				return "\\u" + (short)Convert.ToInt32(m.Groups[1].Value, 16) + "?";
+				string hex = m.Groups[1].Value;
+				while ((text != null) && (hex.Length > 2) && (text.IndexOf((char)Convert.ToInt32(hex, 16)) < 0)) hex = hex.Substring(0, hex.Length - 1);
+				if (hex.Length == 2) return m.Value;
+				return "\\u" + (short)Convert.ToInt32(hex, 16) + "?" + m.Groups[1].Value.Substring(hex.Length);
 			});
 		}
 		/// <summary>

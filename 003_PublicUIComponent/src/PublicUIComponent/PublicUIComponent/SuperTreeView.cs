@@ -68,7 +68,6 @@ namespace PublicUIComponent
 			this.Text = "SuperTreeView";
 
             this.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.SuperTreeView_AfterSelect);
-            this.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.SuperTreeView_AfterLabelEdit);
 
 
         }
@@ -293,7 +292,7 @@ namespace PublicUIComponent
 			ev1.MoveType = NodeMoveType.NodeMoveUp;
 			ev1.node = sNode;
 			ev1.PrevPath = PrevFullPath;
-			NodeMove(sNode, ev1);
+			if (NodeMove != null) NodeMove(sNode, ev1);
 		}
 		/// <summary>
 		/// public method move selected node down
@@ -321,7 +320,7 @@ namespace PublicUIComponent
 			ev1.MoveType = NodeMoveType.NodeMoveDown;
 			ev1.node = sNode;
 			ev1.PrevPath = PrevFullPath;
-			NodeMove(sNode, ev1);
+			if (NodeMove != null) NodeMove(sNode, ev1);
 		}
 		/// <summary>
 		/// public method to move selected node to left
@@ -351,7 +350,7 @@ namespace PublicUIComponent
 			ev1.MoveType = NodeMoveType.NodeMoveLeft;
 			ev1.node = sNode;
 			ev1.PrevPath = PrevFullPath;
-			NodeMove(sNode, ev1);
+			if (NodeMove != null) NodeMove(sNode, ev1);
 		}
 		/// <summary>
 		/// public method to move selected node to right
@@ -383,7 +382,7 @@ namespace PublicUIComponent
 			ev1.MoveType = NodeMoveType.NodeMoveRight;
 			ev1.node = sNode;
 			ev1.PrevPath = PrevFullPath;
-			NodeMove(sNode, ev1);
+			if (NodeMove != null) NodeMove(sNode, ev1);
 		}
 		/// <summary>
 		/// When a Node's Path is changed,which method is complement for 
@@ -447,7 +446,7 @@ namespace PublicUIComponent
             SuperTreeViewNode sNode = NodeToBeCut;
 			ev1.node = sNode;
 			ev1.PrevPath = NodeToBeCutPath;
-			NodeMove(sNode, ev1);
+			if (NodeMove != null) NodeMove(sNode, ev1);
 			NodeToBeCut = null;
 			NodeToBeCutPath = "";
 		}
@@ -566,6 +565,7 @@ namespace PublicUIComponent
 			string nodeStr;
 			if (xNode.Value != null) nodeStr = xNode.Value;
 			else nodeStr = xNode.Name;
+			if (xNode.Attributes == null) return new SuperTreeViewNode(nodeStr); //text, CDATA: no attributes
 			XmlAttribute aAtt = xNode.Attributes["Title"];
 			if (aAtt != null) nodeStr = aAtt.Value;
 			SuperTreeViewNode sNode = new SuperTreeViewNode(nodeStr);
@@ -712,6 +712,14 @@ namespace PublicUIComponent
 		}
 
 
+        /// <summary>
+        /// the index follows a new label only when no AfterLabelEdit handler cancelled it
+        /// </summary>
+        protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnAfterLabelEdit(e);
+            if (!e.CancelEdit) SuperTreeView_AfterLabelEdit(this, e);
+        }
         /// <summary>
         /// after a node is renamed, update the index of the node and its childnodes
         /// </summary>

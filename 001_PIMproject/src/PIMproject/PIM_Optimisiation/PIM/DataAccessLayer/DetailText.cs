@@ -66,7 +66,7 @@ namespace DataAccessLayer
 				//确保以'\'结尾
 				if(value.Substring(value.Length-1,1)!="\\")
 				{
-					value+="\\";
+					value=value.Substring(0,Math.Min(value.Length,254))+"\\";
 				}
 
 				if(_belongto != value)

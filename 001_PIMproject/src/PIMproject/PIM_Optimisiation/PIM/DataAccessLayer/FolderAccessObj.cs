@@ -412,7 +412,7 @@ namespace DataAccessLayer
 			}
 			catch(System.Exception e)
 			{
-				MessageBox.Show(e.Message,"提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
+				throw new Exception(e.Message);
 			}
 
 			return a;

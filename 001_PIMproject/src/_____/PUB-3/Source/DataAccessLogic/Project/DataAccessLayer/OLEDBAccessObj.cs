@@ -425,8 +425,7 @@ namespace DataAccessLayer
 			_Command.CommandType = System.Data.CommandType.Text;
 			_Command.CommandText = strSQL;
 			_Command.Parameters.Clear();
-			_Command.Parameters.Add(ParameterName, OleDbType.Binary);
-			_Command.Parameters[ParameterName].Value = byteValue;
+			_Command.Parameters.Add(ParameterName, OleDbType.Binary).Value = byteValue;
 			try
 			{
 				return _Command.ExecuteNonQuery();
@@ -447,13 +446,14 @@ namespace DataAccessLayer
 			int StreamhunkSize = 100;
 			byte[] StreamChunk = new byte[StreamhunkSize];
 			long StartPosition = 0;
-			FileStream fs;
+			FileStream fs = null;
 			BinaryWriter bw;
+			OleDbDataReader MyReader = null;
 			try
 			{
 				fs = new FileStream(SaveFileName,FileMode.Create,FileAccess.Write);
 				bw = new BinaryWriter(fs);
-				OleDbDataReader MyReader = GetSQLDataReader(strSQL);
+				MyReader = GetSQLDataReader(strSQL);
 				MyReader.Read();
 				StartPosition = 0;
 				long ReturnValue;
@@ -478,6 +478,11 @@ namespace DataAccessLayer
 			{
 				throw(new Exception("在将BLOB字段内容存入文件时发生错误，可能的原因是：1。BLOB字段的索引号错误，2。SQL命令错误。执行的SQL命令为：" +strSQL +" 在OLEDBAccessObj.SaveBLOBToFile()中，系统提示："+e.Message));
 			}
+			finally
+			{
+				if (MyReader != null) MyReader.Close();
+				if (fs != null) fs.Close();
+			}
 		}
 		/// <summary>
 		/// 从数据库字段中读如内容，写入传入的指定内存流中
@@ -491,10 +496,11 @@ namespace DataAccessLayer
 			byte[] StreamChunk = new byte[StreamhunkSize];
 			long StartPosition = 0;
 			BinaryWriter bw;
+			OleDbDataReader MyReader = null;
 			try
 			{
 				bw = new BinaryWriter(mem);
-				OleDbDataReader MyReader = GetSQLDataReader(strSQL);
+				MyReader = GetSQLDataReader(strSQL);
 				MyReader.Read();
 				StartPosition = 0;
 				long ReturnValue;
@@ -517,6 +523,10 @@ namespace DataAccessLayer
 			catch (Exception e)
 			{
 				throw(new Exception("在将BLOB字段内容写入内存流时发生错误，可能的原因是：1。BLOB字段的索引号错误，2。SQL命令错误。执行的SQL命令为：" +strSQL +" 在OLEDBAccessObj.SaveBLOBToMemoryStream()中，系统提示："+e.Message));
+			}
+			finally
+			{
+				if (MyReader != null) MyReader.Close();
 			}
 		}
 		/// <summary>
