@@ -390,6 +390,8 @@ public class ProgramTests : IDisposable
 		TestSupport.Call(panel, "DeleteFile");
 		Assert.Equal(0, Rows("Files"));
 		Assert.Null(reader.GetObjectByPathStr(a.FullPath).AttachFile);
+		Directory.CreateDirectory("empty");
+		TestSupport.Get<OpenFileDialog>(panel, "openFileDialog1").InitialDirectory = Path.GetFullPath("empty");
 		TestSupport.Answer();
 		TestSupport.Call(panel, "OpenFileName");
 		Assert.True(TestSupport.Get<Button>(panel, "btnOpen").Enabled);
