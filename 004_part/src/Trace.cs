@@ -35,13 +35,14 @@ namespace Utilities
 
 			string traceFullPath;
 			traceFullPath = Path.Combine(Application.StartupPath, TraceFileName);
-			FileWriter = new StreamWriter(traceFullPath, true);
+			using (FileWriter = new StreamWriter(traceFullPath, true))
+			{
+				if (showTime)
+				  FileWriter.WriteLine(System.DateTime.Now.ToString());
 
-			if (showTime)
-			  FileWriter.WriteLine(System.DateTime.Now.ToString());
-
-			FileWriter.WriteLine(str);
-			FileWriter.Close();
+				FileWriter.WriteLine(str);
+				FileWriter.Close();
+			}
 		}
 
 		/// <summary>
