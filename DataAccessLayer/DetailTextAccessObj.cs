@@ -102,9 +102,9 @@ namespace DataAccessLayer
 		{
 			try
 			{
-				string that="Delete * From DetailText where BelongTo Like '" + EscapeQuote(BelongTo) +"%'";
+				string strSQL="Delete * From DetailText where BelongTo Like '" + EscapeQuote(BelongTo) +"%'";
 				
-				dbObj.ExecSQLCommand(that);
+				dbObj.ExecSQLCommand(strSQL);
 			}
 			catch(Exception e)
 			{

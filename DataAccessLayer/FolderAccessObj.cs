@@ -388,7 +388,7 @@ namespace DataAccessLayer
 		}
 
 		//保存指定文件
-		public void SaveAttachFileToDB(Attachment obj,string SaveFileName)
+		public void SaveAttachFileToDisk(Attachment obj,string SaveFileName)
 		{
 			FileSaver.SaveBDFileToDisk(obj,SaveFileName);
 		}//end of func

@@ -240,9 +240,9 @@ namespace DataAccessLayer
 			_Command.CommandType = System.Data.CommandType.StoredProcedure;
 			_Command.CommandText = strSQLCommandName; 
 			_Command.Parameters.Clear();
-			foreach(DictionaryEntry deProduct in Parameters)
+			foreach(DictionaryEntry deParameter in Parameters)
 			{
-				_Command.Parameters.Add(deProduct.Key.ToString(),deProduct.Value);
+				_Command.Parameters.Add(deParameter.Key.ToString(),deParameter.Value);
 			}
 			try
 			{
@@ -443,8 +443,8 @@ namespace DataAccessLayer
 		/// <param name="SaveFileName">将BLOB字段写入的文件名称</param>
 		public void SaveBLOBToFile(string strSQL,int BLOBFieldIndex,string SaveFileName)
 		{
-			int StreamhunkSize = 100;
-			byte[] StreamChunk = new byte[StreamhunkSize];
+			int StreamChunkSize = 100;
+			byte[] StreamChunk = new byte[StreamChunkSize];
 			long StartPosition = 0;
 			FileStream fs = null;
 			BinaryWriter bw;
@@ -460,13 +460,13 @@ namespace DataAccessLayer
 				/*
 				 * 返回的读取的数据的字节数
 				 * */
-				ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, (int)StreamhunkSize);
-				while (ReturnValue == StreamhunkSize)
+				ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, StreamChunkSize);
+				while (ReturnValue == StreamChunkSize)
 				{
 					bw.Write(StreamChunk);
 					bw.Flush();
-					StartPosition += StreamhunkSize;
-					ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, (int)StreamhunkSize);
+					StartPosition += StreamChunkSize;
+					ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, StreamChunkSize);
 				}
 				bw.Write(StreamChunk,0,(int)ReturnValue);
 				bw.Flush();
@@ -492,8 +492,8 @@ namespace DataAccessLayer
 		/// <param name="mem"></param>
 		public void SaveBLOBToMemoryStream(string strSQL,int BLOBFieldIndex,MemoryStream mem)
 		{
-			int StreamhunkSize = 100;
-			byte[] StreamChunk = new byte[StreamhunkSize];
+			int StreamChunkSize = 100;
+			byte[] StreamChunk = new byte[StreamChunkSize];
 			long StartPosition = 0;
 			BinaryWriter bw;
 			OleDbDataReader MyReader = null;
@@ -507,13 +507,13 @@ namespace DataAccessLayer
 				/*
 				 * 返回的读取的数据的字节数
 				 * */
-				ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, (int)StreamhunkSize);
-				while (ReturnValue == StreamhunkSize)
+				ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, StreamChunkSize);
+				while (ReturnValue == StreamChunkSize)
 				{
 					bw.Write(StreamChunk);
 					bw.Flush();
-					StartPosition += StreamhunkSize;
-					ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, (int)StreamhunkSize);
+					StartPosition += StreamChunkSize;
+					ReturnValue = MyReader.GetBytes(BLOBFieldIndex,StartPosition, StreamChunk, 0, StreamChunkSize);
 				}
 				bw.Write(StreamChunk,0,(int)ReturnValue);
 				bw.Flush();
@@ -544,9 +544,9 @@ namespace DataAccessLayer
 				_Command.CommandType = System.Data.CommandType.Text;
 				_Command.CommandText = strSQL;
 				_Command.Parameters.Clear();
-				foreach(DictionaryEntry deProduct in Parameters)
+				foreach(DictionaryEntry deParameter in Parameters)
 				{
-					_Command.Parameters.Add(deProduct.Key.ToString(),deProduct.Value);
+					_Command.Parameters.Add(deParameter.Key.ToString(),deParameter.Value);
 				}
 
 				_DataSet = new DataSet();

@@ -303,7 +303,7 @@ namespace DataAccessLayer
 		/// </summary>
 		/// <param name="obj">Attachment对象</param>
 		/// <param name="SaveFileName">磁盘文件全路径文件名</param>
-		public void SaveAttachFileToDB(Attachment obj,string SaveFileName)
+		public void SaveAttachFileToDisk(Attachment obj,string SaveFileName)
 		{
 			FileSaver.SaveBDFileToDisk(obj , SaveFileName);
 		}

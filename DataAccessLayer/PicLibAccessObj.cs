@@ -286,7 +286,7 @@ namespace DataAccessLayer
 				obj.RTFText = dr["RTFText"].ToString();
 			return obj;
 		}
-		public void SaveAttachFileToDB(Attachment obj, string SaveFileName)
+		public void SaveAttachFileToDisk(Attachment obj, string SaveFileName)
 		{
 			this.FileSaver.SaveBDFileToDisk(obj, SaveFileName);
 		}

@@ -597,7 +597,7 @@ namespace PersonalInfo
 				try
 				{
 					this.Cursor =Cursors.WaitCursor ;
-	                FolderSaver.SaveAttachFileToDB(_Folder.AttachFiles[lstFiles.SelectedIndex] as Attachment ,realfilename);
+	                FolderSaver.SaveAttachFileToDisk(_Folder.AttachFiles[lstFiles.SelectedIndex] as Attachment ,realfilename);
 					MessageBox.Show("文件已经成功导出到："+realfilename,"提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information );
 				}
 				catch(Exception e)

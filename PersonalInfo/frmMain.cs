@@ -1196,7 +1196,7 @@ namespace PersonalInfo
 			//同级节点名称不能相同
 			if(e.Label==null)
 			{
-				if(IsTextExistInBrotherNodes(e.Node as SuperTreeViewNode, e.Node.Text))
+				if(IsTextExistInBrotherNodes(tempNode, e.Node.Text))
 				{
 					MessageBox.Show("已存在同级的此名的节点，请重新换一个名字。","提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					tempNode.EndEdit(true);
@@ -1207,7 +1207,7 @@ namespace PersonalInfo
 			}
 			else
 			{
-				if(IsTextExistInBrotherNodes(e.Node as SuperTreeViewNode, e.Label))
+				if(IsTextExistInBrotherNodes(tempNode, e.Label))
 				{
 					MessageBox.Show("已存在同级的此名的节点，请重新换一个名字。","提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					e.CancelEdit=true;

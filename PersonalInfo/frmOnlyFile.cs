@@ -675,7 +675,7 @@ namespace PersonalInfo
 				try
 				{
 					this.Cursor = Cursors.WaitCursor;
-					OnlyFileSaver.SaveAttachFileToDB(_OnlyFile.AttachFile,fn);
+					OnlyFileSaver.SaveAttachFileToDisk(_OnlyFile.AttachFile,fn);
 					MessageBox.Show("文件已经成功导出到："+fn,"提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				}
 				catch(Exception ex)

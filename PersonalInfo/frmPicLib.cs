@@ -844,7 +844,7 @@ namespace PersonalInfo
 				MessageBox.Show(ex.Message, "出错信息",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 		}
-		private void ExprotPicFile()
+		private void ExportPicFile()
 		{
 			if(this.lstFiles.SelectedIndex==-1)
 			{
@@ -860,7 +860,7 @@ namespace PersonalInfo
 				try
 				{
 					this.Cursor = Cursors.WaitCursor;
-					this.PicLibSaver.SaveAttachFileToDB(this._PicLib.AttachFiles[this.lstFiles.SelectedIndex] as DataAccessLayer.Attachment,FileName);
+					this.PicLibSaver.SaveAttachFileToDisk(this._PicLib.AttachFiles[this.lstFiles.SelectedIndex] as DataAccessLayer.Attachment,FileName);
 
 					MessageBox.Show("文件已经成功导出到："+FileName,"提示信息",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				}
@@ -1218,7 +1218,7 @@ namespace PersonalInfo
                     this.DeletePicFile();
                     break;
                 case "ExportPic":
-                    this.ExprotPicFile();
+                    this.ExportPicFile();
                     break;
                 case "PicSizeMode":
                     this.OnAutoSizeImage();

@@ -142,7 +142,7 @@ public class DataAccessTests : IDisposable
 
 		Assert.Equal("text", details.GetObjectByPathStr("根\\A\\B\\").Text);
 		Assert.Equal(2, folders.GetObjectByPathStr("根\\A\\F\\").AttachFiles.Count);
-		folders.SaveAttachFileToDB(folders.GetObjectByPathStr("根\\A\\F\\").AttachFiles[1] as Attachment, "export.txt");
+		folders.SaveAttachFileToDisk(folders.GetObjectByPathStr("根\\A\\F\\").AttachFiles[1] as Attachment, "export.txt");
 		Assert.Equal("attached", File.ReadAllText("export.txt"));
 
 		details.RenameNodePath("根\\A\\", "根\\Z\\");

@@ -385,7 +385,7 @@ public class ProgramTests : IDisposable
 		OnlyFileAccessObj reader = TestSupport.Get<OnlyFileAccessObj>(form, "OnlyFileReader");
 		OnlyFile record = reader.GetObjectByPathStr(a.FullPath);
 		Assert.Equal(5, record.AttachFile.FileSize);
-		reader.SaveAttachFileToDB(record.AttachFile, "only.out");
+		reader.SaveAttachFileToDisk(record.AttachFile, "only.out");
 		Assert.Equal(File.ReadAllBytes("only.bin"), File.ReadAllBytes("only.out"));
 		TestSupport.Call(panel, "DeleteFile");
 		Assert.Equal(0, Rows("Files"));
