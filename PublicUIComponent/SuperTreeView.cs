@@ -275,7 +275,7 @@ namespace PublicUIComponent
 			if (this.SelectedNode.PrevNode == null) return;
 			SuperTreeViewNode p = this.SelectedNode.Parent as SuperTreeViewNode;
 			SuperTreeViewNode sNode = this.SelectedNode as SuperTreeViewNode;
-			string PrevFullPath = (this.SelectedNode as SuperTreeViewNode).FullPath;
+			string PrevFullPath = sNode.FullPath;
 			int nodeIndex = this.SelectedNode.Index;
 			if (p == null) 
 			{
@@ -303,7 +303,7 @@ namespace PublicUIComponent
 			if (this.SelectedNode.NextNode == null) return;
 			SuperTreeViewNode p = this.SelectedNode.Parent as SuperTreeViewNode;
 			SuperTreeViewNode sNode = this.SelectedNode as SuperTreeViewNode;
-			string PrevFullPath = (this.SelectedNode as SuperTreeViewNode).FullPath;
+			string PrevFullPath = sNode.FullPath;
 			int nodeIndex = this.SelectedNode.Index;
 			if (p==null) 
 			{
@@ -331,7 +331,7 @@ namespace PublicUIComponent
 			if (this.SelectedNode == null) return;
 			SuperTreeViewNode p = this.SelectedNode.Parent as SuperTreeViewNode;
 			SuperTreeViewNode sNode = this.SelectedNode as SuperTreeViewNode;
-			string PrevFullPath = (this.SelectedNode as SuperTreeViewNode).FullPath;
+			string PrevFullPath = sNode.FullPath;
 			if (p == null) return;
 			if (p.Parent == null) 
 			{       
@@ -360,7 +360,7 @@ namespace PublicUIComponent
 		{
 			if (this.SelectedNode == null) return;
 			SuperTreeViewNode sNode = this.SelectedNode as SuperTreeViewNode;
-			string PrevFullPath = (this.SelectedNode as SuperTreeViewNode).FullPath;
+			string PrevFullPath = sNode.FullPath;
 			if ((sNode.PrevNode == null) && (sNode.NextNode == null))return;
 			//add to subnodes
 			if (sNode.PrevNode != null)
@@ -419,7 +419,7 @@ namespace PublicUIComponent
 			if (this.SelectedNode == null) return;
 			if ((this.SelectedNode.Parent == null) && (this.SelectedNode.NextNode == null) && (this.SelectedNode.PrevNode == null)) return;  //No need to cut
 			NodeToBeCut = this.SelectedNode as SuperTreeViewNode;
-			NodeToBeCutPath = (this.SelectedNode as SuperTreeViewNode).FullPath;
+			NodeToBeCutPath = NodeToBeCut.FullPath;
 			if (this.SelectedNode.Parent == null) 
 			{
 				this.Nodes.Remove(NodeToBeCut);
